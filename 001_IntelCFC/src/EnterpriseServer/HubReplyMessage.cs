@@ -17,7 +17,7 @@ namespace Intel.CFC.EnterpriseServer
             LoadFromBytes(inData);
             var buff = new byte[inData.Length - HeaderLen];
             System.Array.Copy(inData, HeaderLen, buff, 0, buff.Length);
-            args = (PinLookupCompleteArgs)Intel.CFC.Utils.ObjectToBytes.FromBytes(buff, typeof (PinLookupCompleteArgs));
+            args = buff.Length == 0 ? null : (PinLookupCompleteArgs)Intel.CFC.Utils.ObjectToBytes.FromBytes(buff, typeof (PinLookupCompleteArgs));
         }
 
         #endregion

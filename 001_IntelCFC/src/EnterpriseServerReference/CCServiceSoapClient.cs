@@ -1,5 +1,6 @@
 namespace Intel.CFC.EnterpriseServerReference {
     using System;
+    using KeyValuePair = Intel.CFC.EnterpriseServer.KeyValuePair;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

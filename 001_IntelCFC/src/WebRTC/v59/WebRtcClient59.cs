@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using Intel.CFC.LoggerService;
-using InfiniLogger = Intel.CFC.LoggerService;
 
 namespace Intel.CFC.WebRTC.v59
 {
@@ -22,7 +20,7 @@ namespace Intel.CFC.WebRTC.v59
         public WebRtcClient59(WebRtcRole role, PeerConnClientCli.ManagedPeerClientFactory factory, int width, int height)
         {
             Observer = new CustomObserver59();
-            PeerConnClientCli.PeerClientRole clientRole = role;
+            PeerConnClientCli.PeerClientRole clientRole = (PeerConnClientCli.PeerClientRole)role;
             PeerClient = factory.CreatePeerClient(Observer, clientRole, width, height);
         }
 

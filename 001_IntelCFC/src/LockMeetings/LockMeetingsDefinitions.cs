@@ -1,0 +1,11 @@
+namespace Intel.CFC.LockMeetings
+{
+    public static class LockMeetingsDefinitions
+    {
+        public enum HubLockStatus
+        {
+            Unlocked,
+            Locked
+        }
+    }
+}
