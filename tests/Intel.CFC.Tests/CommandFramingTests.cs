@@ -23,7 +23,7 @@ namespace Intel.CFC.Tests
             participant.SendCommand(new CFCViewerStop().ToCommand());
 
             var message = CFCCommand.ReadCommand(hub);
-            Assert.Equal(0x0200000, message.CommandId);
+            Assert.Equal(0x05000000, message.CommandId);
             Assert.Equal("Slides at ten", message.To_CFCMessage().Message);
             Assert.Equal("Agenda", message.To_CFCMessage().Subject);
 
@@ -107,11 +107,11 @@ namespace Intel.CFC.Tests
         public void MalformedFramesAreRefused()
         {
             var (participant, hub) = Loopback.Connect();
-            participant.stream.Write(BitConverter.GetBytes(0x0200000).Concat(BitConverter.GetBytes(-1)).ToArray(), 0, 8);
+            participant.stream.Write(BitConverter.GetBytes(0x05000000).Concat(BitConverter.GetBytes(-1)).ToArray(), 0, 8);
             Assert.Throws<InvalidDataException>(() => CFCCommand.ReadCommand(hub));
 
             var (closing, reader) = Loopback.Connect();
-            closing.stream.Write(BitConverter.GetBytes(0x0200000).Concat(BitConverter.GetBytes(100)).Concat(new byte[10]).ToArray(), 0, 18);
+            closing.stream.Write(BitConverter.GetBytes(0x05000000).Concat(BitConverter.GetBytes(100)).Concat(new byte[10]).ToArray(), 0, 18);
             closing.stream.Close();
             Assert.Throws<EndOfStreamException>(() => CFCCommand.ReadCommand(reader));
         }

@@ -9,6 +9,11 @@ using Intel.CFC.Views;
 
 namespace Intel.CFC.Tests
 {
+    [Xunit.CollectionDefinition("StandIn")]
+    public class StandInCollection : Xunit.ICollectionFixture<StandInFixture>
+    {
+    }
+
     /// <summary>
     /// Starts the enterprise-server stand-in as its own process, at the address of its App.config,
     /// and reads the tokens that it "mails" from its console.
@@ -68,11 +73,25 @@ namespace Intel.CFC.Tests
         public List<string> Calls { get; } = new List<string>();
         public List<Exception> Errors { get; } = new List<Exception>();
 
-        public void CleanView() { Calls.Add("CleanView"); }
-        public void CloseView() { Calls.Add("CloseView"); }
-        public void OpenView() { Calls.Add("OpenView"); }
-        public void EnableRequestControl() { Calls.Add("EnableRequestControl"); }
-        public void DisableRequestControl() { Calls.Add("DisableRequestControl"); }
+        /// <summary>
+        /// When set, every call but ExceptionHandler throws it.
+        /// </summary>
+        public Exception FailWith { get; set; }
+
+        private void Record(string call)
+        {
+            if (FailWith != null)
+            {
+                throw FailWith;
+            }
+            Calls.Add(call);
+        }
+
+        public void CleanView() { Record("CleanView"); }
+        public void CloseView() { Record("CloseView"); }
+        public void OpenView() { Record("OpenView"); }
+        public void EnableRequestControl() { Record("EnableRequestControl"); }
+        public void DisableRequestControl() { Record("DisableRequestControl"); }
         public void ExceptionHandler(Exception error) { Errors.Add(error); }
     }
 }
