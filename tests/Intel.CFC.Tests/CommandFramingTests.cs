@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Intel.CFC.ModeratedMeetings;
 using Intel.CFC.Protocol;
 using Xunit;
 
@@ -21,6 +23,9 @@ namespace Intel.CFC.Tests
             participant.SendCommand(new CFCFileBlock { fileId = fileId, isEOF = true, dataLen = 3, fileData = new byte[] { 7, 8, 9, 10 } }.ToCommand());
             participant.SendCommand(new CFCEchoIndexCommand { isEcho = true, IndexSource = source, Index = 42 }.ToCommand());
             participant.SendCommand(new CFCViewerStop().ToCommand());
+            var moderator = new Role(2, "Moderator");
+            moderator.ActivateAllFeatures();
+            participant.SendCommand(new CFCConnectedUsers { Users = new List<UserDetails> { new UserDetails { uniqueId = source, Role = moderator }, new UserDetails { uniqueId = fileId } } }.ToCommand());
 
             var message = CFCCommand.ReadCommand(hub);
             Assert.Equal(0x05000000, message.CommandId);
@@ -47,6 +52,12 @@ namespace Intel.CFC.Tests
             var stop = CFCCommand.ReadCommand(hub);
             Assert.Equal(0x02000002, stop.CommandId);
             Assert.Empty(stop.Data);
+
+            var users = CFCCommand.ReadCommand(hub).To_CFCConnectedUsers().Users;
+            Assert.Equal(new[] { source, fileId }, users.Select(x => x.uniqueId));
+            Assert.Equal("Moderator", users[0].Role.Name);
+            Assert.True(users[0].Role.Features == moderator.Features && moderator.Features.HasFlag(Features.SendFiles | Features.UpdateUsername));
+            Assert.Null(users[1].Role);
         }
 
         [Fact]
