@@ -44,7 +44,8 @@ namespace HubExample
             sender.SendCommand(start.ToCommand());
             for (int offset = 0; ; offset += 64000)
             {
-                var block = content.Skip(offset).Take(64000).ToArray();
+                var block = new byte[Math.Min(64000, content.Length - offset)];
+                Array.Copy(content, offset, block, 0, block.Length);
                 sender.SendCommand(new CFCFileBlock { fileId = start.fileId, dataLen = block.Length, isEOF = block.Length == 0, fileData = block }.ToCommand());
                 if (block.Length == 0) break;
             }

@@ -50,7 +50,8 @@ namespace EnterpriseServerStandIn
 
         public RequestModeratorTokenResult RequestModeratorToken(string moderatorEmail)
         {
-            if (moderatorEmail == null || !moderatorEmails.Contains(moderatorEmail.Trim()))
+            var email = moderatorEmail?.Trim();
+            if (email == null || !moderatorEmails.Contains(email))
             {
                 return new RequestModeratorTokenResult { Status = RequestSatus.UknownEmail };
             }
@@ -58,9 +59,9 @@ namespace EnterpriseServerStandIn
             var token = Guid.NewGuid();
             lock (issuedTokens)
             {
-                issuedTokens[token] = moderatorEmail.Trim();
+                issuedTokens[token] = email;
             }
-            Console.WriteLine("Mail to " + moderatorEmail.Trim() + ": your moderator token is " + token);
+            Console.WriteLine("Mail to " + email + ": your moderator token is " + token);
             return new RequestModeratorTokenResult { Status = RequestSatus.TokenSentSuccessfully };
         }
 

@@ -46,8 +46,9 @@ namespace Intel.CFC.Tests
             var commands = new List<CFCCommand> { start.ToCommand() };
             for (int offset = 0; offset < content.Length; offset += 64000)
             {
-                var length = Math.Min(64000, content.Length - offset);
-                commands.Add(new CFCFileBlock { fileId = start.fileId, dataLen = length, fileData = content.Skip(offset).Take(length).ToArray() }.ToCommand());
+                var block = new byte[Math.Min(64000, content.Length - offset)];
+                Array.Copy(content, offset, block, 0, block.Length);
+                commands.Add(new CFCFileBlock { fileId = start.fileId, dataLen = block.Length, fileData = block }.ToCommand());
             }
             if (eof)
             {
