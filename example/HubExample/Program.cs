@@ -42,7 +42,7 @@ namespace HubExample
 
             var start = new CFCFileStart { fileName = Path.GetFileName(path), fileLength = content.Length };
             sender.SendCommand(start.ToCommand());
-            for (int offset = 0; ; offset += 64000)
+            for (int offset = 0; ; offset = Math.Min(offset + 64000, content.Length))
             {
                 var block = new byte[Math.Min(64000, content.Length - offset)];
                 Array.Copy(content, offset, block, 0, block.Length);
