@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Intel.CFC.ModeratedMeetings;
 using Intel.CFC.Protocol;
 using Xunit;
@@ -125,6 +126,12 @@ namespace Intel.CFC.Tests
             closing.stream.Write(BitConverter.GetBytes(0x05000000).Concat(BitConverter.GetBytes(100)).Concat(new byte[10]).ToArray(), 0, 18);
             closing.stream.Close();
             Assert.Throws<EndOfStreamException>(() => CFCCommand.ReadCommand(reader));
+
+            var (cut, headerReader) = Loopback.Connect();
+            cut.stream.Write(new byte[3], 0, 3);
+            cut.stream.Close();
+            var read = Task.Run(() => Assert.Throws<EndOfStreamException>(() => CFCCommand.ReadCommand(headerReader)));
+            Assert.True(read.Wait(5000));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace Intel.CFC.Tests
         }
 
         [Fact]
-        public void FileAbortStopsASend()
+        public void FileAbortStopsASendAndALaterRequestSendsTheWholeFile()
         {
             var start = Upload(Content(640000));
             var receiver = ConnectReceiver();
@@ -177,6 +177,9 @@ namespace Intel.CFC.Tests
             receiver.SendCommand(new CFCEchoIndexCommand { isEcho = true, IndexSource = echoes.Last().IndexSource, Index = echoes.Last().Index }.ToCommand());
 
             AssertNothingArrives(receiver);
+
+            receiver.SendCommand(new CFCFileRequest { fileId = start.fileId }.ToCommand());
+            Assert.Equal(Content(640000), Receive(receiver, start.fileId));
         }
 
         [Fact]

@@ -69,10 +69,15 @@ namespace Intel.CFC.Protocol
             // hold CommandId and bytes 4 to 7 hold the body length.
             user.CMDHeader = new byte[8];
             // Read may return fewer bytes than requested, so keep reading until all eight header
-            // bytes are filled.
+            // bytes are filled. A read of zero or less means the connection closed.
             while (bytesread < user.CMDHeader.Length)
             {
-                bytesread += user.stream.Read(user.CMDHeader, bytesread, 8 - bytesread);
+                int read = user.stream.Read(user.CMDHeader, bytesread, 8 - bytesread);
+                if (read <= 0)
+                {
+                    throw new EndOfStreamException("Connection closed while reading command header.");
+                }
+                bytesread += read;
             }
 
             // BitConverter decodes in the machine's own byte order, so both header fields must

@@ -16,10 +16,13 @@ namespace Intel.CFC.Protocol
         public event EventHandler<CFCFileArgs> OnFileReceiveComplete;
         public void UpdateFileIndex(Guid indexId, long index)
         {
-            var fi = sendIndexes.Find(x => x.IndexId == indexId);
-            if (fi != null)
+            lock (sendIndexes)
             {
-                fi.LastReceivedBlockIndex = index;
+                var fi = sendIndexes.Find(x => x.IndexId == indexId);
+                if (fi != null)
+                {
+                    fi.LastReceivedBlockIndex = index;
+                }
             }
         }
         public void ClearActiveFiles()
@@ -62,7 +65,10 @@ namespace Intel.CFC.Protocol
             {
                 
                 case 0x30000004:
-                    sendAbortList.Add(cmd.To_CFCFileAbort().fileId.ToString() + user.User_Details.uniqueId.ToString());
+                    lock (sendAbortList)
+                    {
+                        sendAbortList.Add(cmd.To_CFCFileAbort().fileId.ToString() + user.User_Details.uniqueId.ToString());
+                    }
                     break;
                 case 0x30000003:
                     if (user.User_Details.Role != null && !user.User_Details.Role.Features.HasFlag(Intel.CFC.ModeratedMeetings.Features.ReceiveFiles))
@@ -101,7 +107,10 @@ namespace Intel.CFC.Protocol
                     file.encryptedFilePath = encFilePath;
                     file.fileStart.fileName = file.fileStart.fileName;
                     file.CreateCryptoWriteStream(encFilePath);
-                    activeFiles.Add(file);
+                    lock (activeFiles)
+                    {
+                        activeFiles.Add(file);
+                    }
                     break;
                 case 0x30000001:
                     if (user.User_Details.Role != null && !user.User_Details.Role.Features.HasFlag(Intel.CFC.ModeratedMeetings.Features.SendFiles))
@@ -157,6 +166,12 @@ namespace Intel.CFC.Protocol
                 return;
             }
 
+            lock (sendAbortList)
+            {
+                // An abort of an earlier send of this file to this user must not stop this one.
+                sendAbortList.RemoveAll(x => x == context.fileStart.fileId.ToString() + targetUser.User_Details.uniqueId.ToString());
+            }
+
             var thread = ThreadManager.Instance.CreateThread(SendFileEx, "Send File");
             thread.Priority = System.Threading.ThreadPriority.BelowNormal;
             thread.Start(new object[] { context, targetUser });
@@ -165,7 +180,10 @@ namespace Intel.CFC.Protocol
         {
             var fidx = new CFCFilexFerIndex();
             fidx.IndexId = Guid.NewGuid();
-            sendIndexes.Add(fidx);
+            lock (sendIndexes)
+            {
+                sendIndexes.Add(fidx);
+            }
 
             try
             {
@@ -205,7 +223,11 @@ namespace Intel.CFC.Protocol
                                 System.Threading.Thread.Sleep(50);
                             }
                             if (read <= 0) break;
-                            if (sendAbortList.Contains(fileStart.fileId.ToString() + targetUser.User_Details.uniqueId.ToString())) break;
+                            lock (sendAbortList)
+                            {
+                                // The abort is used up by the send it stops.
+                                if (sendAbortList.Remove(fileStart.fileId.ToString() + targetUser.User_Details.uniqueId.ToString())) break;
+                            }
                         }
                     }
                     catch (Exception ex)
@@ -220,7 +242,10 @@ namespace Intel.CFC.Protocol
             {
                 LogManager.Instance.LogException("File Transfer", ex);
             }
-            sendIndexes.Remove(fidx);
+            lock (sendIndexes)
+            {
+                sendIndexes.Remove(fidx);
+            }
         }
     }
 

@@ -59,21 +59,23 @@ namespace Intel.CFC.Utils
 
         private static string GetWMIData(string wsql)
         {
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(wsql);
-            ManagementObjectCollection moc = searcher.Get();
-            string data = "";
-
-            foreach (ManagementObject mo in moc)
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(wsql))
+            using (ManagementObjectCollection moc = searcher.Get())
             {
-                foreach (PropertyData p in mo.Properties)
-                {
-                    // A null property value throws here, which IsNewInstance catches and turns
-                    // into false.
-                    data += mo[p.Name].ToString();
-                }
-            }
+                string data = "";
 
-            return data;
+                foreach (ManagementObject mo in moc)
+                {
+                    foreach (PropertyData p in mo.Properties)
+                    {
+                        // A null property value, as virtual machines often report, adds nothing.
+                        data += mo[p.Name]?.ToString();
+                    }
+                    mo.Dispose();
+                }
+
+                return data;
+            }
         }
     }
 }

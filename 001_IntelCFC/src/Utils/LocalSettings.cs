@@ -148,8 +148,8 @@ namespace Intel.CFC.Utils
         {
             var configFilePath = System.IO.Path.Combine(GetConfigFolder(), "config.xml");
 
-            // Serialization runs outside the try, so its exceptions reach the caller. Only write
-            // errors are ignored.
+            // Serialization and write errors both reach the caller, so a failed save is not
+            // taken for a saved one.
             var bytes = ObjectToBytes.ToBytes(this);
 
             try
@@ -157,6 +157,7 @@ namespace Intel.CFC.Utils
                 File.WriteAllBytes(configFilePath, bytes);
             }catch(Exception exc)
             {
+                throw;
             }
         }
 

@@ -75,7 +75,7 @@ namespace Intel.CFC.Utils
 
         /// <summary>
         /// Never throws. Any failure leaves a localhost link with port -1, an empty command and
-        /// whatever Parameters held at that point.
+        /// the query parameters read by then, none if it failed before the query.
         /// </summary>
         private static void ParseUniteURI(Uri inUri = null)
         {
@@ -85,7 +85,7 @@ namespace Intel.CFC.Utils
                 UseDefaultPort = false,
                 Port = -1,
                 Command = "",
-                Parameters = null
+                Parameters = new NameValueCollection()
             };
 
             try
