@@ -152,13 +152,7 @@ namespace Intel.CFC.Utils
             // taken for a saved one.
             var bytes = ObjectToBytes.ToBytes(this);
 
-            try
-            {
-                File.WriteAllBytes(configFilePath, bytes);
-            }catch(Exception exc)
-            {
-                throw;
-            }
+            File.WriteAllBytes(configFilePath, bytes);
         }
 
     }
