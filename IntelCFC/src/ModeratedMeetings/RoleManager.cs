@@ -163,7 +163,7 @@ namespace Intel.CFC.ModeratedMeetings
             }
 
             Guid result;
-            var hasParsed = Guid.TryParse(token, out result);
+            Guid.TryParse(token, out result);
 
             // TryParse leaves result as Guid.Empty on failure, so this one check rejects both
             // unparseable and empty tokens.

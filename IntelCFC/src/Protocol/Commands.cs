@@ -85,7 +85,7 @@ namespace Intel.CFC.Protocol
                 throw new ArgumentException("Invalid echo index data length", "data");
             }
             CFCEchoIndexCommand echoIndexCmd = new CFCEchoIndexCommand();
-            echoIndexCmd.isEcho = data[0] == 1 ? true : false;
+            echoIndexCmd.isEcho = data[0] == 1;
             byte[] temp = new byte[16];
             Array.Copy(data, 1, temp, 0, 16);
             echoIndexCmd.IndexSource = new Guid(temp);

@@ -102,10 +102,7 @@ namespace Intel.CFC.Protocol
 
                     string filepath = RunTimeSettingsManager.Instance.GetFileTransferFolder();
                     string encFilePath = System.IO.Path.Combine(filepath, file.fileStart.fileId.ToString() + ".bin");
-                    string newSuffix = "";
-                    encFilePath = System.IO.Path.Combine(filepath, System.IO.Path.GetFileNameWithoutExtension(encFilePath) + newSuffix + System.IO.Path.GetExtension(encFilePath));
                     file.encryptedFilePath = encFilePath;
-                    file.fileStart.fileName = file.fileStart.fileName;
                     file.CreateCryptoWriteStream(encFilePath);
                     lock (activeFiles)
                     {
@@ -120,7 +117,6 @@ namespace Intel.CFC.Protocol
                     lock (activeFiles)
                     {
                         var block = cmd.To_CFCFileBlock();
-                        file = null;
 
                         file = activeFiles.Find(x => x.fileStart.fileId == block.fileId);
                         if (file != null && file.fs != null && file.fs.CanWrite)
@@ -204,7 +200,6 @@ namespace Intel.CFC.Protocol
                         {
                             if (fidx.CurrentBlockIndex - fidx.LastReceivedBlockIndex < 3)
                             {
-                                read = 0;
                                 read = cs.Read(contents, 0, contents.Length);
                                 amtRead += read;
 
@@ -215,8 +210,8 @@ namespace Intel.CFC.Protocol
                                 block.isEOF = read <= 0;
                                 targetUser.SendCommand(block.ToCommand());
                                 fidx.CurrentBlockIndex++;
-                                var e = new CFCEchoIndexCommand { Index = fidx.CurrentBlockIndex, IndexSource = fidx.IndexId };
-                                targetUser.SendCommand(e.ToCommand());
+                                var echo = new CFCEchoIndexCommand { Index = fidx.CurrentBlockIndex, IndexSource = fidx.IndexId };
+                                targetUser.SendCommand(echo.ToCommand());
                             }
                             else
                             {
@@ -275,7 +270,7 @@ namespace Intel.CFC.Protocol
 
         public CryptoStream CreateCryptoReadStream()
         {
-            return new CryptoStream(new FileStream(this.encryptedFilePath, FileMode.Open, FileAccess.Read, FileShare.Read), AES.CreateDecryptor(), CryptoStreamMode.Read); ;
+            return new CryptoStream(new FileStream(this.encryptedFilePath, FileMode.Open, FileAccess.Read, FileShare.Read), AES.CreateDecryptor(), CryptoStreamMode.Read);
         }
 
         public void CloseStream()

@@ -19,7 +19,6 @@ namespace Intel.CFC.Utils
 
             using (MemoryStream memstream = new MemoryStream(data))
             {
-                bitmap = new BitmapImage();
                 bitmap.BeginInit();
                 // OnLoad decodes everything during EndInit, which is what allows the stream to be
                 // disposed right after.

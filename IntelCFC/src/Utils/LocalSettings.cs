@@ -118,7 +118,7 @@ namespace Intel.CFC.Utils
                     }
 
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
 
                 }

@@ -71,7 +71,6 @@ namespace Intel.CFC.Utils
                 BitmapImage bmpImageBox = new BitmapImage();
                 MemoryStream sourceBitStream = new MemoryStream(File.ReadAllBytes(filename));
 
-                bmpImageBox = new BitmapImage();
                 bmpImageBox.BeginInit();
                 // Only the width is fixed, so the decoder keeps the aspect ratio. For example, a
                 // 1024x768 source decodes to 256x192.
@@ -93,7 +92,7 @@ namespace Intel.CFC.Utils
 
                 return returnObject;
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 return new byte[0];
             }
@@ -133,7 +132,6 @@ namespace Intel.CFC.Utils
                 // Empty or null data skips decoding and goes straight to the drawn initials.
                 if (Data != null && Data.Length > 0)
                 {
-                    var bmpImageBox = new BitmapImage();
                     MemoryStream sourceBitStream = new MemoryStream(Data);
 
                     var buImageBox = new BitmapImage();
@@ -147,7 +145,7 @@ namespace Intel.CFC.Utils
                     bmBytes = buImageBox;
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 bmBytes = null;
             }
@@ -198,7 +196,7 @@ namespace Intel.CFC.Utils
                     bmBytes = tempRenderTargetBitmap;
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 bmBytes = null;
             }
@@ -231,7 +229,6 @@ namespace Intel.CFC.Utils
             {
                 if (Data != null && Data.Length > 0)
                 {
-                    var bmpImageBox = new BitmapImage();
                     MemoryStream sourceBitStream = new MemoryStream(Data);
 
                     var buImageBox = new BitmapImage();
@@ -243,7 +240,7 @@ namespace Intel.CFC.Utils
                     bmBytes = buImageBox;
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 bmBytes = null;
             }
@@ -286,7 +283,7 @@ namespace Intel.CFC.Utils
                     bmBytes = tempRenderTargetBitmap;
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 bmBytes = null;
             }

@@ -50,7 +50,7 @@ namespace Intel.CFC.Utils
                 // other value ends in null.
                 PSKv2 = Encoding.UTF8.GetString(DPAPI_Crypto.Decrypt(key.HexStringToByteArray()));
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 PSKv2 = null;
             }

@@ -43,11 +43,11 @@ namespace Intel.CFC.Utils
 
             if (buffSize > 0)
             {
-                IntPtr ptrToTableData = Marshal.AllocHGlobal((int)buffSize);
+                IntPtr ptrToTableData = Marshal.AllocHGlobal(buffSize);
                 NativeMethods.GetSystemFirmwareTable(RSMB, 0, ptrToTableData, buffSize);
 
                 Byte[] tableData = new Byte[buffSize];
-                Marshal.Copy(ptrToTableData, tableData, 0, (int)buffSize);
+                Marshal.Copy(ptrToTableData, tableData, 0, buffSize);
                 Marshal.FreeHGlobal(ptrToTableData);
 
                 // Skips the 8-byte header the provider puts in front of the structure data.
