@@ -78,16 +78,16 @@ namespace Intel.CFC.Utils
                 bmpImageBox.StreamSource = sourceBitStream;
                 bmpImageBox.EndInit();
 
-                PngBitmapEncoder pBMenc = new PngBitmapEncoder();
+                PngBitmapEncoder pngEncoder = new PngBitmapEncoder();
 
-                using (MemoryStream newMenStream = new MemoryStream())
+                using (MemoryStream pngStream = new MemoryStream())
                 {
                     // The frame is created from the fully initialised image, so EndInit must
                     // already have run.
-                    pBMenc.Frames.Add(BitmapFrame.Create(bmpImageBox));
-                    pBMenc.Save(newMenStream);
+                    pngEncoder.Frames.Add(BitmapFrame.Create(bmpImageBox));
+                    pngEncoder.Save(pngStream);
 
-                    returnObject = newMenStream.ToArray();
+                    returnObject = pngStream.ToArray();
                 }
 
                 return returnObject;
@@ -125,7 +125,7 @@ namespace Intel.CFC.Utils
                 letter = letter + secondWord;
             }
 
-            ImageSource bmBytes = null;
+            ImageSource avatar = null;
 
             try
             {
@@ -134,27 +134,27 @@ namespace Intel.CFC.Utils
                 {
                     MemoryStream sourceBitStream = new MemoryStream(Data);
 
-                    var buImageBox = new BitmapImage();
-                    buImageBox.BeginInit();
-                    buImageBox.DecodePixelWidth = 256;
-                    buImageBox.StreamSource = sourceBitStream;
+                    var bmpImageBox = new BitmapImage();
+                    bmpImageBox.BeginInit();
+                    bmpImageBox.DecodePixelWidth = 256;
+                    bmpImageBox.StreamSource = sourceBitStream;
                     // A decode failure here is caught, so undecodable bytes also fall back to the
                     // drawn initials.
-                    buImageBox.EndInit();
+                    bmpImageBox.EndInit();
 
-                    bmBytes = buImageBox;
+                    avatar = bmpImageBox;
                 }
             }
             catch (Exception)
             {
-                bmBytes = null;
+                avatar = null;
             }
 
             try
             {
                 // Runs only when there is no decoded picture. The return is null only if this
                 // drawing also fails.
-                if (bmBytes == null)
+                if (avatar == null)
                 {
                     BrushConverter bConvert = new System.Windows.Media.BrushConverter();
 
@@ -193,15 +193,15 @@ namespace Intel.CFC.Utils
                     drawRef.Arrange(new System.Windows.Rect(0, 0, 256, 256));
                     tempRenderTargetBitmap.Render(drawRef);
 
-                    bmBytes = tempRenderTargetBitmap;
+                    avatar = tempRenderTargetBitmap;
                 }
             }
             catch (Exception)
             {
-                bmBytes = null;
+                avatar = null;
             }
 
-            return bmBytes;
+            return avatar;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace Intel.CFC.Utils
                 letter = letter + secondWord;
             }
 
-            ImageSource bmBytes = null;
+            ImageSource avatar = null;
 
             try
             {
@@ -231,23 +231,23 @@ namespace Intel.CFC.Utils
                 {
                     MemoryStream sourceBitStream = new MemoryStream(Data);
 
-                    var buImageBox = new BitmapImage();
-                    buImageBox.BeginInit();
-                    buImageBox.DecodePixelWidth = 256;
-                    buImageBox.StreamSource = sourceBitStream;
-                    buImageBox.EndInit();
+                    var bmpImageBox = new BitmapImage();
+                    bmpImageBox.BeginInit();
+                    bmpImageBox.DecodePixelWidth = 256;
+                    bmpImageBox.StreamSource = sourceBitStream;
+                    bmpImageBox.EndInit();
 
-                    bmBytes = buImageBox;
+                    avatar = bmpImageBox;
                 }
             }
             catch (Exception)
             {
-                bmBytes = null;
+                avatar = null;
             }
 
             try
             {
-                if (bmBytes == null)
+                if (avatar == null)
                 {
                     BrushConverter bConvert = new System.Windows.Media.BrushConverter();
 
@@ -280,15 +280,15 @@ namespace Intel.CFC.Utils
                     drawRef.Arrange(new System.Windows.Rect(0, 0, 256, 256));
                     tempRenderTargetBitmap.Render(drawRef);
 
-                    bmBytes = tempRenderTargetBitmap;
+                    avatar = tempRenderTargetBitmap;
                 }
             }
             catch (Exception)
             {
-                bmBytes = null;
+                avatar = null;
             }
 
-            return bmBytes;
+            return avatar;
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Intel.CFC.Utils
 
             try
             {
-                Uri Uri = null;
+                Uri launchUri = null;
 
                 if (inUri == null)
                 {
@@ -101,32 +101,32 @@ namespace Intel.CFC.Utils
                     {
                         if (Parameter.ToUpperInvariant().StartsWith("INTELUNITE://"))
                         {
-                            Uri = new Uri(Parameter);
+                            launchUri = new Uri(Parameter);
                         }
                     }
                 }
                 else
                 {
-                    Uri = inUri;
+                    launchUri = inUri;
                 }
-                if (Uri == null)
+                if (launchUri == null)
                 {
                     // With no link at all, the session is treated as local.
-                    Uri = new Uri("intelunite://localhost/");
+                    launchUri = new Uri("intelunite://localhost/");
                 }
 
-                if (Uri.Scheme.ToUpperInvariant().CompareTo("INTELUNITE") != 0)
+                if (launchUri.Scheme.ToUpperInvariant().CompareTo("INTELUNITE") != 0)
                 {
                     throw new Exception("This is not an IntelUnite:// URI");
                 }
 
-                uri.Host = Uri.Host;
+                uri.Host = launchUri.Host;
                 // IsDefaultPort is true when the link gives no port, because this scheme has no
                 // registered default port.
-                uri.UseDefaultPort = Uri.IsDefaultPort;
-                uri.Port = Uri.Port;
-                uri.Command = Uri.LocalPath.StartsWith("/") ? Uri.LocalPath.Substring(1) : Uri.LocalPath;
-                uri.Parameters = HttpUtility.ParseQueryString(Uri.Query);
+                uri.UseDefaultPort = launchUri.IsDefaultPort;
+                uri.Port = launchUri.Port;
+                uri.Command = launchUri.LocalPath.StartsWith("/") ? launchUri.LocalPath.Substring(1) : launchUri.LocalPath;
+                uri.Parameters = HttpUtility.ParseQueryString(launchUri.Query);
 
                 // A remote host must carry a port. Throwing here sends it down the localhost
                 // fallback.
