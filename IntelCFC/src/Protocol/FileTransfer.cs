@@ -14,6 +14,14 @@ namespace Intel.CFC.Protocol
         List<CFCFilexFerIndex> sendIndexes = new List<CFCFilexFerIndex>();
         List<string> sendAbortList = new List<string>();
         public event EventHandler<CFCFileArgs> OnFileReceiveComplete;
+
+        /// <summary>
+        /// An abort names a file and the user it was being sent to.
+        /// </summary>
+        static string AbortKey(Guid fileId, CFC_User user)
+        {
+            return fileId.ToString() + user.User_Details.uniqueId.ToString();
+        }
         public void UpdateFileIndex(Guid indexId, long index)
         {
             lock (sendIndexes)
@@ -67,7 +75,7 @@ namespace Intel.CFC.Protocol
                 case 0x30000004:
                     lock (sendAbortList)
                     {
-                        sendAbortList.Add(cmd.To_CFCFileAbort().fileId.ToString() + user.User_Details.uniqueId.ToString());
+                        sendAbortList.Add(AbortKey(cmd.To_CFCFileAbort().fileId, user));
                     }
                     break;
                 case 0x30000003:
@@ -165,7 +173,8 @@ namespace Intel.CFC.Protocol
             lock (sendAbortList)
             {
                 // An abort of an earlier send of this file to this user must not stop this one.
-                sendAbortList.RemoveAll(x => x == context.fileStart.fileId.ToString() + targetUser.User_Details.uniqueId.ToString());
+                var abortKey = AbortKey(context.fileStart.fileId, targetUser);
+                sendAbortList.RemoveAll(x => x == abortKey);
             }
 
             var thread = ThreadManager.Instance.CreateThread(SendFileEx, "Send File");
@@ -221,7 +230,7 @@ namespace Intel.CFC.Protocol
                             lock (sendAbortList)
                             {
                                 // The abort is used up by the send it stops.
-                                if (sendAbortList.Remove(fileStart.fileId.ToString() + targetUser.User_Details.uniqueId.ToString())) break;
+                                if (sendAbortList.Remove(AbortKey(fileStart.fileId, targetUser))) break;
                             }
                         }
                     }
